@@ -601,6 +601,14 @@ public class GameController : MonoBehaviour
             GenerateGolds(go, CoinsLevelScore[coinsIndex]);
 
             Destroy(go);
+
+            // The level is won once every planned target has spawned and none is left alive.
+            if (stopGenerateBall && aliveBalls == 0)
+            {
+                isWin = true;
+                currentStates = GameStates.GameWin;
+                stateChanegd = true;
+            }
         }
         else
         {
