@@ -82,7 +82,7 @@ public class C_UnityWebRequest : MonoBehaviour
     /// <param name="audioType"></param>
     public void GetAudioClip(string url, Action<AudioClip> actionResult, AudioType audioType = AudioType.WAV)
     {
-
+        StartCoroutine(_GetAudioClip(url, actionResult, audioType));
     }
 
     /// <summary>
@@ -155,9 +155,8 @@ public class C_UnityWebRequest : MonoBehaviour
     /// <returns></returns>
     IEnumerator _DownloadFile(string url, string downloadFilePathAndName, Action<UnityWebRequest> actionResult)
     {
-        // No download handler is attached, and the path argument is unused here, so nothing is
-        // written to disk.
         UnityWebRequest uwr = new UnityWebRequest(url, UnityWebRequest.kHttpVerbGET);
+        uwr.downloadHandler = new DownloadHandlerFile(downloadFilePathAndName);
 
         yield return uwr.Send();//发送请求
         
@@ -221,6 +220,34 @@ public class C_UnityWebRequest : MonoBehaviour
 
     }
 
+    /// <summary>
+    /// 获取音频
+    /// </summary>
+    /// <param name="url"></param>
+    /// <param name="actionResult"></param>
+    /// <param name="audioType"></param>
+    /// <returns></returns>
+    IEnumerator _GetAudioClip(string url, Action<AudioClip> actionResult, AudioType audioType)
+    {
+        UnityWebRequest uwr = new UnityWebRequest(url);
+
+        var downloadAudioClip = new DownloadHandlerAudioClip(url, audioType);
+
+        uwr.downloadHandler = downloadAudioClip;
+
+        yield return uwr.Send();//发送请求
+
+        //返回请求结果
+        AudioClip clip = null;
+        // Callers get null on network or HTTP error, as with textures.
+        if (!uwr.isNetworkError && !uwr.isHttpError)
+        {
+            clip = downloadAudioClip.audioClip;
+        }
+
+        if (actionResult != null)
+            actionResult(clip);
+    }
 
     /// <summary>
     /// Post请求
