@@ -14,7 +14,6 @@ namespace UnityEngine
         public static Vector2 left { get { return new Vector2(-1, 0); } }
 
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
-        public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
         public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
         public static Vector2 operator *(float d, Vector2 a) { return a * d; }
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }

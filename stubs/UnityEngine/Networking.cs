@@ -16,7 +16,6 @@ namespace UnityEngine.Networking
     public class AsyncOperation : CustomYieldInstruction
     {
         internal volatile bool done;
-        public bool isDone { get { return done; } }
         public override bool keepWaiting { get { return !done; } }
     }
 

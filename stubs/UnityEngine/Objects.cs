@@ -27,12 +27,6 @@ namespace UnityEngine
         public override bool Equals(object o) { return ReferenceEquals(this, o); }
         public override int GetHashCode() { return base.GetHashCode(); }
 
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            GameObject source = (GameObject)(Object)original;
-            return (T)(Object)Instantiate(source, source.transform.position, Quaternion.identity, null);
-        }
-
         // Clones the object with its children and its components' field values, names it
         // NAME(Clone), places and parents it, then wakes it if it is active.
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
@@ -81,9 +75,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public bool activeSelf { get; internal set; } = true;
         public Transform transform { get; }
-        public GameObject gameObject { get { return this; } }
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name)
         {
@@ -162,7 +153,6 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
-        public string tag { get { return gameObject.tag; } }
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
         internal override bool isDestroyed { get { return gameObject.destroyed; } }
 

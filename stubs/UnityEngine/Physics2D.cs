@@ -42,6 +42,5 @@ namespace UnityEngine
 
         public void SetTrigger(string name) { parameters[name] = true; }
         public void SetBool(string name, bool value) { parameters[name] = value; }
-        public bool GetBool(string name) { return parameters.TryGetValue(name, out bool v) && v; }
     }
 }
