@@ -127,26 +127,26 @@ public class HomePageManager : MonoBehaviour
     /// </summary>
     public IEnumerator GameOverAction(int loadedState)
     {
-        gameOver.SetActive(true);
-        float startTime = Time.realtimeSinceStartup;
-        while (Time.realtimeSinceStartup < startTime + 0.5f)
-        {
-            yield return null;
-        }
-        // GameController snapped the prompt to scale 0 before this started.
-        GameObject tips = loadedState == 1 ? gameOver_TipsToContinue : gameOver_TipsToContinue_NoAds;
-        tips.transform.DOScale(1, 0.4f).SetUpdate(true);
+        return PopIn(gameOver, loadedState == 1 ? gameOver_TipsToContinue : gameOver_TipsToContinue_NoAds);
     }
 
     public IEnumerator WinTweenAction()
     {
-        gameWin.SetActive(true);
+        return PopIn(gameWin, gameWin_TipsToContinue);
+    }
+
+    /// <summary>
+    /// Shows the panel, then pops its prompt in from scale 0, where GameController snapped it.
+    /// </summary>
+    IEnumerator PopIn(GameObject panel, GameObject tips)
+    {
+        panel.SetActive(true);
         float startTime = Time.realtimeSinceStartup;
         while (Time.realtimeSinceStartup < startTime + 0.5f)
         {
             yield return null;
         }
-        gameWin_TipsToContinue.transform.DOScale(1, 0.4f).SetUpdate(true);
+        tips.transform.DOScale(1, 0.4f).SetUpdate(true);
     }
 
     /// <summary>
