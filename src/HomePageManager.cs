@@ -40,7 +40,7 @@ public class HomePageManager : MonoBehaviour
             GameData.Instance.GameLevel = 1;
             GameData.Instance.UpgradeLevel_FireSpeed = 1;
             GameData.Instance.UpgradeLevel_FirePower = 1;
-            GameData.Instance.DifficultyBase = 20;
+            GameData.Instance.DifficultyBase = 50;
         }
     }
 

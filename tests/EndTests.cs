@@ -102,7 +102,7 @@ public class EndTests : GameTest
         Assert.Equal(GameStates.GameWin, Game.currentStates);
         Assert.Equal(Game.processValue, Game.playerScore);
         Assert.Equal((int)Game.playerScore, GameData.Instance.Score);
-        Assert.Equal(24, GameData.Instance.DifficultyBase, 3);
+        Assert.Equal(60, GameData.Instance.DifficultyBase, 3);
         Assert.Equal("Level 1 Cleared!", Text("LevelCleared"));
 
         Click("HomePageManager", "NextLevel");

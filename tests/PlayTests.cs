@@ -10,12 +10,13 @@ public class PlayTests : GameTest
     public void TapOnTheHomeScreenPlansTheLevelOnce()
     {
         Assert.Equal(1, GameData.Instance.GameLevel);
-        Assert.Equal(20, GameData.Instance.DifficultyBase);
+        Assert.Equal(50, GameData.Instance.DifficultyBase);
         StartLevel();
         List<int> levels = BallsLoop;
         Assert.Equal(GameStates.GameStart, Game.currentStates);
         Assert.Equal(levels.Count, Game.BallsLevelScore.Count);
         Assert.Equal(2, levels[0]);
+        Assert.All(Game.BallsLevelScore, score => Assert.True(score >= 1));
         Assert.Equal(levels.Select((level, i) => level * Game.BallsLevelScore[i]).Sum(), Game.processValue);
         Assert.Equal(Game.GetCoinsCount(1), Game.CoinsLevelScore.Sum());
 
