@@ -2,7 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The player's craft. It follows the pointer on x and, once Init has run, fires bullets.
+/// The player's craft. It follows the pointer on x and, once Init has run, fires bullets while a
+/// level is being played.
 /// </summary>
 public class UFOController : MonoBehaviour
 {
@@ -24,7 +25,7 @@ public class UFOController : MonoBehaviour
             transform.position = new Vector3(x, transform.position.y, transform.position.z);
         }
 
-        if (!isFire)
+        if (!isFire || GameController.Instance.currentStates != GameStates.GameStart)
         {
             return;
         }

@@ -104,6 +104,8 @@ public class EndTests : GameTest
         Assert.Equal((int)Game.playerScore, GameData.Instance.Score);
         Assert.Equal(60, GameData.Instance.DifficultyBase, 3);
         Assert.Equal("Level 1 Cleared!", Text("LevelCleared"));
+        Run(1.1f);
+        Assert.Empty(Object.FindObjectsOfType<Bullet>());
 
         Click("HomePageManager", "NextLevel");
         Run(0.05f);
@@ -111,5 +113,7 @@ public class EndTests : GameTest
         Assert.Equal(GameStates.Home, Game.currentStates);
         Assert.Null(Find("GameWin"));
         Assert.Empty(Balls);
+        Run(1);
+        Assert.Empty(Object.FindObjectsOfType<Bullet>());
     }
 }
