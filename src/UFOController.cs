@@ -2,19 +2,17 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The player's craft. It follows the pointer on x and, once Init has run, fires bullets while a
+/// The player's craft. Init enables it; it follows the pointer on x and fires bullets while a
 /// level is being played.
 /// </summary>
 public class UFOController : MonoBehaviour
 {
-    private bool isFire;
     private float timer;
     private List<GameObject> bullets = new List<GameObject>();
 
     public void Init()
     {
         enabled = true;
-        isFire = true;
     }
 
     void Update()
@@ -25,7 +23,7 @@ public class UFOController : MonoBehaviour
             transform.position = new Vector3(x, transform.position.y, transform.position.z);
         }
 
-        if (!isFire || GameController.Instance.currentStates != GameStates.GameStart)
+        if (GameController.Instance.currentStates != GameStates.GameStart)
         {
             return;
         }
