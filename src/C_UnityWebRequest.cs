@@ -190,6 +190,8 @@ public class C_UnityWebRequest : MonoBehaviour
         if (actionResult != null)
             actionResult(t);
 
+        uwr.Dispose();
+
     }
     /// <summary>
     /// 获取AssetBundle
@@ -201,8 +203,8 @@ public class C_UnityWebRequest : MonoBehaviour
     {
         //2018版本Unity使用下面的方式
         UnityWebRequest www = new UnityWebRequest(url);
-        // uint.MaxValue is passed as the CRC; 0 would skip the check.
-        DownloadHandlerAssetBundle handler = new DownloadHandlerAssetBundle(www.url, uint.MaxValue);
+        // A CRC of 0 skips the check, since no expected value is known here.
+        DownloadHandlerAssetBundle handler = new DownloadHandlerAssetBundle(www.url, 0);
         www.downloadHandler = handler;
 
         yield return www.Send();
@@ -217,6 +219,8 @@ public class C_UnityWebRequest : MonoBehaviour
 
         if (actionResult != null)
             actionResult(bundle);
+
+        www.Dispose();
 
     }
 
@@ -247,6 +251,8 @@ public class C_UnityWebRequest : MonoBehaviour
 
         if (actionResult != null)
             actionResult(clip);
+
+        uwr.Dispose();
     }
 
     /// <summary>
@@ -354,5 +360,7 @@ public class C_UnityWebRequest : MonoBehaviour
 
         if (actionResult != null)
             actionResult(isSuccess);
+
+        unityWebRequest.Dispose();
     }
 }

@@ -5,6 +5,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Hashing;
 using System.Linq;
 using System.Net.Http;
 using System.Net.Http.Headers;
@@ -149,9 +150,12 @@ namespace UnityEngine.Networking
 
     public class DownloadHandlerAssetBundle : DownloadHandler
     {
-        public DownloadHandlerAssetBundle(string url, uint crc) { }
+        readonly uint crc;
 
-        public AssetBundle assetBundle { get { return new AssetBundle { bytes = data }; } }
+        // A crc of 0 skips the check; any other must be the CRC-32 of the downloaded bytes.
+        public DownloadHandlerAssetBundle(string url, uint crc) { this.crc = crc; }
+
+        public AssetBundle assetBundle { get { return crc != 0 && crc != Crc32.HashToUInt32(data) ? null : new AssetBundle { bytes = data }; } }
     }
 
     public class DownloadHandlerAudioClip : DownloadHandler
