@@ -421,13 +421,13 @@ public class GameController : MonoBehaviour
                     {
                         HomePageManager.Instance.gameOver_RewardCoin.text = bonus.ToString();
                     }
-                    else if (bonus >= 1000 && totalGold < 100000)
+                    else if (bonus >= 1000 && bonus < 100000)
                     {
                         HomePageManager.Instance.gameOver_RewardCoin.text = (bonus / 1000f).ToString("f2") + "K";
                     }
                     else if (bonus >= 100000)
                     {
-                        HomePageManager.Instance.gameOver_RewardCoin.text = (bonus / 100000f).ToString("f2") + "M";
+                        HomePageManager.Instance.gameOver_RewardCoin.text = (bonus / 1000000f).ToString("f2") + "M";
                     }
 
                     // Scale is snapped to zero here so that GameOverAction can animate the prompt
@@ -1268,9 +1268,10 @@ public class GameController : MonoBehaviour
         }
 
         // The leftover is paid out by raising entries to the next denomination, one gap at a time.
+        // The top band has no next denomination, so its gap is an even share of the leftover.
         int leftCoinCount = coins - score;
 
-        int gap = result[multiple + 1] - result[multiple];
+        int gap = multiple + 1 < result.Length ? result[multiple + 1] - result[multiple] : (leftCoinCount + ballCount - 1) / ballCount;
 
         Debug.Log("当前已经添加金币数量：" + score + " 剩余金币数量：" + leftCoinCount + " " + gap);
 
@@ -1287,7 +1288,7 @@ public class GameController : MonoBehaviour
                 }
                 else
                 {
-                    list[i] = result[multiple + 1];
+                    list[i] += gap;
                     leftCoinCount -= gap;
 
                     if (leftCoinCount <= 0)
@@ -1472,7 +1473,7 @@ public class GameController : MonoBehaviour
     private int GetMultiple(int coins, int minCount)
     {
         // Chooses the denomination band for coins per target: band 0 for 1x to under 2x the count,
-        // up to band 9 for 300x to under 500x.
+        // up to band 9 for 300x and above.
         int result = 0;
         if (coins >= minCount && coins < minCount * 2)
         {
@@ -1510,7 +1511,7 @@ public class GameController : MonoBehaviour
         {
             result = 8;
         }
-        else if (coins >= minCount * 300 && coins < minCount * 500)
+        else if (coins >= minCount * 300)
         {
             result = 9;
         }

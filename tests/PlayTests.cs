@@ -24,6 +24,15 @@ public class PlayTests : GameTest
         Run(0.05f);
         Assert.Equal(levels.Count, BallsLoop.Count);
         Assert.Single(Balls);
+
+        // Above 300 coins a target (from level 87) the top band pays the whole planned reward.
+        foreach (int level in new[] { 87, 94 })
+        {
+            Scene.Build();
+            GameData.Instance.GameLevel = level;
+            StartLevel();
+            Assert.Equal(Game.GetCoinsCount(level), Game.CoinsLevelScore.Sum());
+        }
     }
 
     [Fact]
@@ -50,7 +59,7 @@ public class PlayTests : GameTest
     {
         GameData.Instance.FirePower = 10;
         StartLevel();
-        Ball small = SpawnBall(1, 12), big = SpawnBall(1, 2500);
+        Ball small = SpawnBall(1, 12), big = SpawnBall(1, 2500), huge = SpawnBall(1, 200000);
         Assert.Equal("2.5K", big.score.text);
         Hit(small);
         Assert.Equal("10", small.score.text);
@@ -61,6 +70,9 @@ public class PlayTests : GameTest
         Assert.Equal("4", Text("TipsScore"));
         Assert.Equal(4 / Game.processValue, Game.process.fillAmount);
         Assert.Equal(4 / Game.processValue, Game.process_Handle.value);
+        Hit(huge);
+        Assert.Equal("200.00K", huge.score.text);
+        Assert.Equal(6, Game.playerScore);
     }
 
     [Fact]
