@@ -145,18 +145,18 @@ public class Ball : MonoBehaviour
             {
                 score.text = currentScore.ToString();
             }
-            else if (currentScore < 100000 && currentScore >= 1000)
+            else if (currentScore < 1000000 && currentScore >= 1000)
             {
                 if (!score.text.Contains("K"))
                 {
-                    score.text = currentScore + "K";
+                    score.text = (currentScore / 1000) + "K";
                 }
             }
-            else if (currentScore >= 100000)
+            else if (currentScore >= 1000000)
             {
                 if (!score.text.Contains("M"))
                 {
-                    score.text = currentScore + "M";
+                    score.text = (currentScore / 1000000) + "M";
                 }
             }
 
