@@ -40,8 +40,7 @@ public class IntegralWallMgr : MonoBehaviour
         //向后台发送请求
         WWWForm form = new WWWForm();
         form.AddField("gameId", gameId);
-        // The device field always sends the fixed Android test number, never the real device.
-        form.AddField("deviceInfo", deviceInfoAndroid_Test);
+        form.AddField("deviceInfo", SystemInfo.deviceUniqueIdentifier);
         form.AddField("taskId", task);
         Debug.Log("向积分墙发送的信息：" + task);
         //发送请求，获取积分墙任务
@@ -59,14 +58,18 @@ public class IntegralWallMgr : MonoBehaviour
             // taskList[0] is assumed to be the task just sent, so requests must stay sequential
             // and follow list order.
             int Getindex = other.IndexOf(taskList[0]);
-            if (other.Length<3&&!string.IsNullOrEmpty(other))
+            if (!other.Contains(":")&&!string.IsNullOrEmpty(other))
             {
                 other=other.Replace(taskList[0],string.Empty);
             }
-            else if (other.Substring(Getindex +2, 1) == ":")
+            else if (Getindex + taskList[0].Length < other.Length && other.Substring(Getindex + taskList[0].Length, 1) == ":")
             {
                 other = other.Replace(taskList[0] + ":", string.Empty);
 
+            }
+            else
+            {
+                other = other.Replace(":" + taskList[0], string.Empty);
             }
             PlayerPrefs.SetString("LocalTask", other);
             taskList.Remove(taskList[0]);

@@ -150,10 +150,18 @@ public class NetworkTests : GameTest
         Assert.Equal(2, wall.taskList.Count);
         refusing.Stop();
 
-        AdServer accepting = AdServer.Start(port, 0, new[] { "860000000000001" });
+        AdServer accepting = AdServer.Start(port, 0, new[] { SystemInfo.deviceUniqueIdentifier });
         wall.SendIntegralWallReward(wall.taskList[0]);
         RunUntil(() => wall.taskList.Count == 0);
         Assert.Equal("", PlayerPrefs.GetString("LocalTask"));
+
+        // Each confirmed task leaves storage, whatever the length of its id.
+        PlayerPrefs.SetString("LocalTask", "task1:task2");
+        wall.GetTaskArray();
+        wall.SendIntegralWallReward(wall.taskList[0]);
+        RunUntil(() => wall.taskList.Count == 1);
+        Assert.Equal("task2", PlayerPrefs.GetString("LocalTask"));
+        RunUntil(() => wall.taskList.Count == 0);
         accepting.Stop();
     }
 }

@@ -1,6 +1,6 @@
 // Plain stand-in for Unity's static services: Time, Debug, Random, PlayerPrefs, Resources,
-// Application, Input, Camera and Handheld. Nothing here reads the wall clock: time moves only by
-// the steps the host passes to Engine.Frame.
+// Application, SystemInfo, Input, Camera and Handheld. Nothing here reads the wall clock: time
+// moves only by the steps the host passes to Engine.Frame.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -129,6 +129,12 @@ namespace UnityEngine
     public static class Application
     {
         public static string identifier { get; set; } = "";
+    }
+
+    // The device's id; here this machine's name.
+    public static class SystemInfo
+    {
+        public static string deviceUniqueIdentifier { get { return Environment.MachineName; } }
     }
 
     public static class Input
