@@ -177,9 +177,10 @@ public class AdsManager : MonoBehaviour
         WWW getData = new WWW("https://ads-server.example/getAdvNum?gameId=" + gameId);
         yield return getData;
         Debug.Log("插屏广告数值：" + getData.text);
-        if (getData.text!=null)
+        int advNum;
+        if (int.TryParse(getData.text, out advNum))
         {
-            GameController.Instance.getInsertAds = System.Convert.ToInt32(getData.text);
+            GameController.Instance.getInsertAds = advNum;
             GameController.Instance.isLastestNumer = true;
         }
     }
