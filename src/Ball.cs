@@ -14,7 +14,7 @@ using Random = System.Random;
 /// </summary>
 public class Ball : MonoBehaviour
 {
-    private float rotationSpeed = (0.4f);
+    private float rotationSpeed = 0.4f;
 
     private Rigidbody2D rig;
     private Animator ani;
@@ -175,13 +175,13 @@ public class Ball : MonoBehaviour
                     Debug.Log(currentNum);
                     if (currentNum % 1 == 0)
                     {
-                        reduceScore = (int)(currentNum - (int)currentScore);
+                        reduceScore = currentNum - (int)currentScore;
                         score.text = (currentScore / 1000).ToString("f2") + "K";
                     }
                     else
                     {
-                        reduceScore = (int)(currentNum - (int)(currentScore + 0.95f));
-                        score.text = (System.Convert.ToInt32((currentScore + 0.95f)) / 1000).ToString("f2") + "K";
+                        reduceScore = currentNum - (int)(currentScore + 0.95f);
+                        score.text = (System.Convert.ToInt32(currentScore + 0.95f) / 1000).ToString("f2") + "K";
                     }
                 }
                 else if (score.text.Contains("M"))
@@ -189,13 +189,13 @@ public class Ball : MonoBehaviour
                     var currentNum = (int)(System.Convert.ToSingle(score.text.Replace("M", string.Empty)) * 1000000);
                     if (currentNum % 1 == 0)
                     {
-                        reduceScore = (int)(currentNum - (int)currentScore);
+                        reduceScore = currentNum - (int)currentScore;
                         score.text = (currentScore / 1000000).ToString("f2") + "M";
                     }
                     else
                     {
-                        reduceScore = (int)(currentNum - (int)(currentScore + 0.95f));
-                        score.text = (System.Convert.ToInt32((currentScore + 0.95f)) / 1000000).ToString("f2") + "M";
+                        reduceScore = currentNum - (int)(currentScore + 0.95f);
+                        score.text = (System.Convert.ToInt32(currentScore + 0.95f) / 1000000).ToString("f2") + "M";
                     }
                 }
                 else

@@ -768,7 +768,7 @@ public class GameController : MonoBehaviour
 
             Debug.Log("index:" + index);
 
-            go.GetComponent<Image>().sprite = Resources.Load<Sprite>("Textures/Golds/coin_" + index); ;
+            go.GetComponent<Image>().sprite = Resources.Load<Sprite>("Textures/Golds/coin_" + index);
 
             InstantiateGolds(go, parent, goldCounts[j]);
 
@@ -917,7 +917,7 @@ public class GameController : MonoBehaviour
     private float CalculateScore(int level)
     {
         // This is the floor value: fire speed × fire power plus 1.2 × DifficultyBase, truncated.
-        float difficultValue = (int)((GameData.Instance.UpgradeLevel_FireSpeed * GameData.Instance.UpgradeLevel_FirePower + GameData.Instance.DifficultyBase * 1.2f));
+        float difficultValue = (int)(GameData.Instance.UpgradeLevel_FireSpeed * GameData.Instance.UpgradeLevel_FirePower + GameData.Instance.DifficultyBase * 1.2f);
 
         // This is the planned value: speed × power × 0.1 × (0.5 + 0.5 × level). With speed × power
         // = 100 it gives 10 at level 1 and 100 at level 19.
@@ -1140,8 +1140,6 @@ public class GameController : MonoBehaviour
 
         Debug.Log("剩余分裂值：" + leftScore);
 
-        int index = 0;
-
         // A small remainder goes entirely to the first level-1 target in the list.
         if (leftScore <= ballsLoop.Count)
         {
@@ -1228,16 +1226,12 @@ public class GameController : MonoBehaviour
     {
         // The coin reward starts at 20 at level 1 and grows by 8% per level, rounded: 22 at level
         // 2 and 24 at level 3. Recursion depth equals the level.
-        float gold = 0;
-
         if (level == 1)
         {
             return 20;
         }
 
-        gold = (int)(1.08f * GetCoinsCount(level - 1) + 0.5f);
-
-        return gold;
+        return (int)(1.08f * GetCoinsCount(level - 1) + 0.5f);
     }
 
     /// <summary>

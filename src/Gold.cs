@@ -36,8 +36,7 @@ public class Gold : MonoBehaviour
             HomePageManager.Instance.playerCoins.text = GameData.Instance.Coins.ToString();
             HomePageManager.Instance.playerCoins1.text = GameData.Instance.Coins.ToString();
             //将得分提示缩小位移到最上面
-            Vector3 PopPos1 =transform.position;     //实例化得分提示金币物体
-            GameObject pop1 = Instantiate(pop, PopPos1, Quaternion.identity, parent.transform);
+            GameObject pop1 = Instantiate(pop, transform.position, Quaternion.identity, parent.transform);     //实例化得分提示金币物体
             // The popup shows the base value, not the bonus-adjusted value1 that was credited.
             pop1.transform.GetChild(0).GetComponent<Text>().text = "$" + value;   //显示每个金币所提示的数值
             // Disabling the collider stops a second trigger from crediting the coin again while it
