@@ -73,9 +73,9 @@ public class AdsManager : MonoBehaviour
         Debug.Log("判断缓冲接口");
         // The native side returns 1 when the rewarded ad is ready; any other value takes the
         // fallback path.
-        int a = instance.Call<int>("isLoaded",SDKArgsEventHandle.Instance.rewardLoadedAd);
-        Debug.Log("isloaded " + a);
-        if(a==1)
+        int loadedState = instance.Call<int>("isLoaded",SDKArgsEventHandle.Instance.rewardLoadedAd);
+        Debug.Log("isloaded " + loadedState);
+        if(loadedState==1)
         {
             instance.Call("showLoadedAd", cidAndroid, SDKArgsEventHandle.Instance.rewardLoadedAd);
             // The callback is stored for the SDK completion handler rather than run now.
@@ -149,9 +149,9 @@ public class AdsManager : MonoBehaviour
         AndroidJavaClass java = new AndroidJavaClass("com.lali.main.Main");
         AndroidJavaObject instance = java.CallStatic<AndroidJavaObject>("getInstance");
         Debug.Log("insert:" + SDKArgsEventHandle.Instance.insertLoadedAd);
-        int a = instance.Call<int>("isLoaded",SDKArgsEventHandle.Instance.insertLoadedAd);
-        Debug.Log("isloaded " + a);
-        if (a == 1)
+        int loadedState = instance.Call<int>("isLoaded",SDKArgsEventHandle.Instance.insertLoadedAd);
+        Debug.Log("isloaded " + loadedState);
+        if (loadedState == 1)
         {
             instance.Call("showLoadedAd", cidAndroid, SDKArgsEventHandle.Instance.insertLoadedAd);
             this.videoAction = action;

@@ -241,11 +241,11 @@ public class Ball : MonoBehaviour
             AndroidJavaObject jo = jc.CallStatic<AndroidJavaObject>("getInstance");
             Debug.Log("SDKArgsEventHandle.Instance.rewardLoadedAd:" + SDKArgsEventHandle.Instance.rewardLoadedAd);
             //是否加载广告成功
-            int res = jo.Call<int>("isLoaded", SDKArgsEventHandle.Instance.rewardLoadedAd);
-            Debug.Log(GetType() + " 判断广告是否可以播放 isloaded " + res);
+            int loadedState = jo.Call<int>("isLoaded", SDKArgsEventHandle.Instance.rewardLoadedAd);
+            Debug.Log(GetType() + " 判断广告是否可以播放 isloaded " + loadedState);
             // Any result other than 1 counts as no ad being ready, which forces the game-over
             // path.
-            if (res != 1)
+            if (loadedState != 1)
             {
                 GameController.Instance.isDeadedAgain = true;
             }

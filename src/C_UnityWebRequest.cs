@@ -109,11 +109,11 @@ public class C_UnityWebRequest : MonoBehaviour
     /// 提交表单
     /// </summary>
     /// <param name="serverURL"></param>
-    /// <param name="from"></param>
+    /// <param name="form"></param>
     /// <param name="actionResult"></param>
-    public void Post(string serverURL, WWWForm from, Action<UnityWebRequest> actionResult)
+    public void Post(string serverURL, WWWForm form, Action<UnityWebRequest> actionResult)
     {
-        StartCoroutine(_Post(serverURL, from, actionResult));
+        StartCoroutine(_Post(serverURL, form, actionResult));
 
     }
     /// <summary>

@@ -28,17 +28,17 @@ public class Gold : MonoBehaviour
             // Adds the income bonus as a percentage, then adds 0.95 before truncating, which
             // rounds almost always upward. Example: value 10, CoinsIncome 15 gives 10*1.15+0.95 =
             // 12.45, so 12.
-            int value1 = (int)(value * (1f+GameData.Instance.CoinsIncome / 100f)+0.95f);        //计算合计增加的积分
-             GameController.Instance.totalGold += value1;        //实例化全局总金币
-            GameData.Instance.Coins += value1;         //增加积分
-            GameController.Instance.bonus += value1;         //实例化每局总金币
+            int creditedCoins = (int)(value * (1f+GameData.Instance.CoinsIncome / 100f)+0.95f);        //计算合计增加的积分
+             GameController.Instance.totalGold += creditedCoins;        //实例化全局总金币
+            GameData.Instance.Coins += creditedCoins;         //增加积分
+            GameController.Instance.bonus += creditedCoins;         //实例化每局总金币
             //更新积分UI
             HomePageManager.Instance.playerCoins.text = GameData.Instance.Coins.ToString();
             HomePageManager.Instance.playerCoins1.text = GameData.Instance.Coins.ToString();
             //将得分提示缩小位移到最上面
-            GameObject pop1 = Instantiate(pop, transform.position, Quaternion.identity, parent.transform);     //实例化得分提示金币物体
-            // The popup shows the base value, not the bonus-adjusted value1 that was credited.
-            pop1.transform.GetChild(0).GetComponent<Text>().text = "$" + value;   //显示每个金币所提示的数值
+            GameObject popup = Instantiate(pop, transform.position, Quaternion.identity, parent.transform);     //实例化得分提示金币物体
+            // The popup shows the base value, not the bonus-adjusted creditedCoins.
+            popup.transform.GetChild(0).GetComponent<Text>().text = "$" + value;   //显示每个金币所提示的数值
             // Disabling the collider stops a second trigger from crediting the coin again while it
             // tweens away.
             GetComponent<Collider2D>().enabled = false;

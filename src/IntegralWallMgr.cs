@@ -54,24 +54,24 @@ public class IntegralWallMgr : MonoBehaviour
         // only logged.
         if (obj.downloadHandler.text == "succeed")
         {
-            string other = PlayerPrefs.GetString("LocalTask");
+            string localTask = PlayerPrefs.GetString("LocalTask");
             // taskList[0] is assumed to be the task just sent, so requests must stay sequential
             // and follow list order.
-            int Getindex = other.IndexOf(taskList[0]);
-            if (!other.Contains(":")&&!string.IsNullOrEmpty(other))
+            int taskIndex = localTask.IndexOf(taskList[0]);
+            if (!localTask.Contains(":")&&!string.IsNullOrEmpty(localTask))
             {
-                other=other.Replace(taskList[0],string.Empty);
+                localTask=localTask.Replace(taskList[0],string.Empty);
             }
-            else if (Getindex + taskList[0].Length < other.Length && other.Substring(Getindex + taskList[0].Length, 1) == ":")
+            else if (taskIndex + taskList[0].Length < localTask.Length && localTask.Substring(taskIndex + taskList[0].Length, 1) == ":")
             {
-                other = other.Replace(taskList[0] + ":", string.Empty);
+                localTask = localTask.Replace(taskList[0] + ":", string.Empty);
 
             }
             else
             {
-                other = other.Replace(":" + taskList[0], string.Empty);
+                localTask = localTask.Replace(":" + taskList[0], string.Empty);
             }
-            PlayerPrefs.SetString("LocalTask", other);
+            PlayerPrefs.SetString("LocalTask", localTask);
             taskList.Remove(taskList[0]);
             if (taskList.Count != 0)
             {
